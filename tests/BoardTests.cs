@@ -104,15 +104,15 @@ public class BoardTests : GameTest
     {
         Run("pref NumberOfLocalPlayers 4", "scene LM_Game");
         Assert.Equal("Blue", Turn());
-        Run("tap Blue Turn", "wait 0.25");
-        Assert.Equal("Red", Turn());
+        Run("tap Blue Turn", "wait 0.25", "tap Red Turn", "wait 0.25");
+        Assert.Equal("Green", Turn());
         foreach (string color in colors)
         {
             Transform seat = Find("Canvas/Turn/" + color + " Turn");
-            Assert.Equal(color == "Red", seat.GetComponent<Button>().interactable);
-            Assert.Equal(color == "Red", seat.Find("arrow").gameObject.activeSelf);
-            Assert.Equal(color == "Red", seat.Find("dice").gameObject.activeSelf);
-            Assert.Equal(color == "Red", Find("Canvas/Board/" + color + " Place").GetComponent<Image>().color.a < 1);
+            Assert.Equal(color == "Green", seat.GetComponent<Button>().interactable);
+            Assert.Equal(color == "Green", seat.Find("arrow").gameObject.activeSelf);
+            Assert.Equal(color == "Green", seat.Find("dice").gameObject.activeSelf);
+            Assert.Equal(color == "Green", Find("Canvas/Board/" + color + " Place").GetComponent<Image>().color.a < 1);
         }
     }
 
