@@ -107,7 +107,8 @@ public static class Program
     // Prints the active objects that show something: texts, sprites and whether buttons can be tapped.
     static void Show(Transform item, string indent)
     {
-        if (!item.gameObject.activeSelf) return;
+        // The 76 numbered places show nothing, so "Places" is passed over whole.
+        if (!item.gameObject.activeSelf || item.name == "Places") return;
         Text text = item.GetComponent<Text>();
         Image image = item.GetComponent<Image>();
         Button button = item.GetComponent<Button>();
@@ -120,9 +121,8 @@ public static class Program
             if (image != null && image.fillAmount < 1) line += " timer " + image.fillAmount.ToString("0.00") + (image.color.Equals(Color.red) ? " red" : "");
             if (item.localScale.x == 0) line += " hidden";
             if (button != null) line += button.interactable ? " [tap]" : " [off]";
-            if (item.name != "Places") Console.WriteLine(line);
+            Console.WriteLine(line);
         }
-        if (item.name == "Places") return;
         for (int i = 0; i < item.childCount; i++) Show(item.GetChild(i), indent + "  ");
     }
 
