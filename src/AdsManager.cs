@@ -22,9 +22,12 @@ public class AdsManager : MonoBehaviour {
     private string platform = string.Empty;
 
     private void Start() {
+#if UNITY_IOS
+        platform = "IOS";
+#else
         platform = "ANDROID";
+#endif
 
-        // The platform is fixed to ANDROID just above, so the iOS game id is never used here.
         Advertisement.Initialize((platform == "ANDROID") ? UNITY_ANDROID_GAME_ID : UNITY_IOS_GAME_ID);
     }
     

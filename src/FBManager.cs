@@ -76,24 +76,20 @@ public class FBManager : MonoBehaviour {
         FB.API("/me", HttpMethod.GET, GotFacebookIdAndName);
         FB.API("/me/picture?type=square&height=128&width=128", HttpMethod.GET, GotFacebookPicture);
         FB.API("/me?fields=email", HttpMethod.GET, GotFacebookEmail);
-        // Runs synchronously and spins until the IP lookup has set a country, so it blocks the
-        // main thread meanwhile.
-        GotLocationCompleted();
+        // Waits over frames until the IP lookup has set a country, without blocking the main thread.
+        StartCoroutine(GotLocationCompleted());
 
         GarvovoPrefs.SetInt("IsLoggedIn", 1);
         GarvovoPrefs.SetInt("LoggedInWithFB", 1);
         GlobalUtility.isLoggedInToFacebook = true;
 
-        // Busy-waits on the active scene; outside the Start scene this loop never exits.
-        while(true) {
-            if(SceneManager.GetActiveScene().name == "Start") {
-                StartMainCamera smc = Camera.main.gameObject.GetComponent<StartMainCamera>();
-                smc.loginPanel.SetActive(false);
-                smc.profilePanel.transform.Find("FB Login").gameObject.SetActive(false);
-                smc.profilePanel.transform.Find("FB Logout").gameObject.SetActive(true);
-                smc.profilePanel.transform.Find("Login FB Text").gameObject.SetActive(false);
-                break;
-            }
+        // The buttons are swapped only while the Start scene is active.
+        if(SceneManager.GetActiveScene().name == "Start") {
+            StartMainCamera smc = Camera.main.gameObject.GetComponent<StartMainCamera>();
+            smc.loginPanel.SetActive(false);
+            smc.profilePanel.transform.Find("FB Login").gameObject.SetActive(false);
+            smc.profilePanel.transform.Find("FB Logout").gameObject.SetActive(true);
+            smc.profilePanel.transform.Find("Login FB Text").gameObject.SetActive(false);
         }
 
         Debug.Log("facebook log in successful");
@@ -103,11 +99,8 @@ public class FBManager : MonoBehaviour {
         if(result.Error == null) {
             GlobalUtility.Instance.name = result.ResultDictionary["name"].ToString();
             GarvovoPrefs.SetString("GuestName", GlobalUtility.Instance.name);
-            while(true) {
-                if(SceneManager.GetActiveScene().name == "Start") {            
-                    Camera.main.gameObject.GetComponent<StartMainCamera>().UpdateName();
-                    break;
-                }
+            if(SceneManager.GetActiveScene().name == "Start") {            
+                Camera.main.gameObject.GetComponent<StartMainCamera>().UpdateName();
             }
             Debug.Log("got facebook name = " + GarvovoPrefs.GetString("GuestName"));
             GarvovoPrefs.SetString("GuestFBID", result.ResultDictionary["id"].ToString());
@@ -123,7 +116,8 @@ public class FBManager : MonoBehaviour {
 
     void GotFacebookEmail(IGraphResult result) {
         if(result.Error == null) {
-            GlobalUtility.Instance.email = result.ResultDictionary["email"].ToString();
+            // The field is missing when the email permission is denied or the account has none.
+            GlobalUtility.Instance.email = result.ResultDictionary.ContainsKey("email") ? result.ResultDictionary["email"].ToString() : "";
             GarvovoPrefs.SetString("GuestEmail", GlobalUtility.Instance.email);
             Debug.Log("Email = " + GlobalUtility.Instance.email);
             gotEmail = true;
@@ -154,7 +148,7 @@ public class FBManager : MonoBehaviour {
         }        
     }
 
-    void GotLocationCompleted() {
+    IEnumerator GotLocationCompleted() {
         while(true) {
             if(string.IsNullOrEmpty(country) == false) {
                 while(true) {
@@ -182,9 +176,11 @@ public class FBManager : MonoBehaviour {
                         gotLocation = true;
                         break;
                     }                    
+                    yield return null;
                 }
                 break;
             }
+            yield return null;
         }
     }
 
@@ -205,12 +201,9 @@ public class FBManager : MonoBehaviour {
                 File.WriteAllBytes(filePath, ss);
                 Debug.Log("dp saved to = " + filePath);
 
-                while (true) {
-                    if (SceneManager.GetActiveScene().name == "Start") {
-                        StartMainCamera smc = Camera.main.gameObject.GetComponent<StartMainCamera>();
-                        smc.UpdateDP();
-                        break;
-                    }
+                if (SceneManager.GetActiveScene().name == "Start") {
+                    StartMainCamera smc = Camera.main.gameObject.GetComponent<StartMainCamera>();
+                    smc.UpdateDP();
                 }                
                 Debug.Log("got facebook dp.");
                 gotPicture = true;

@@ -474,8 +474,8 @@ public class LM_TurnManager : MonoBehaviour {
 
 					int myServerIdIndex = serverIDs.IndexOf(GlobalUtility.Instance.id);
 					// Wrapping an index from Count - 1 back to 0 assumes three opponents. With
-					// fewer, some seats share an ID, and the colour with no matching opponent
-					// keeps its default turn data.
+					// two, the last seat wraps back to my own ID: its pieces get no ID, so the
+					// first turn is not given to it, and it keeps its default turn data.
 					int nextTurnServerIdIndex = myServerIdIndex == serverIDs.Count - 1 ? 0 : myServerIdIndex + 1;
 					int nextButOneTurnServerIdIndex = nextTurnServerIdIndex == serverIDs.Count - 1 ? 0 : nextTurnServerIdIndex + 1;
 					int nextButTwoTurnServerIdIndex = nextButOneTurnServerIdIndex == serverIDs.Count - 1 ? 0 : nextButOneTurnServerIdIndex + 1;
@@ -505,7 +505,7 @@ public class LM_TurnManager : MonoBehaviour {
 						thisTurnPieces.transform.GetChild(i).gameObject.GetComponent<PieceScript>().userServerID = serverIDs[myServerIdIndex];
 						nextTurnPieces.transform.GetChild(i).gameObject.GetComponent<PieceScript>().userServerID = serverIDs[nextTurnServerIdIndex];
 						nextButOneTurnPieces.transform.GetChild(i).gameObject.GetComponent<PieceScript>().userServerID = serverIDs[nextButOneTurnServerIdIndex];
-						nextButTwoTurnPieces.transform.GetChild(i).gameObject.GetComponent<PieceScript>().userServerID = serverIDs[nextButTwoTurnServerIdIndex];
+						nextButTwoTurnPieces.transform.GetChild(i).gameObject.GetComponent<PieceScript>().userServerID = nextButTwoTurnServerIdIndex == myServerIdIndex ? null : serverIDs[nextButTwoTurnServerIdIndex];
 					}
 
 					//for first turn only...

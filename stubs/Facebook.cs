@@ -74,7 +74,7 @@ namespace Facebook.Unity
             else if (query.StartsWith("/me/picture")) result.Texture = new Texture2D(int.Parse(parameters["width"]), int.Parse(parameters["height"]));
             else
                 foreach (string field in (parameters["fields"] ?? "id,name").Split(','))
-                    result.ResultDictionary[field] = account[field];
+                    if (account.TryGetValue(field, out object value)) result.ResultDictionary[field] = value;
             callback(result);
         }
     }

@@ -88,6 +88,13 @@ public class BoardTests : GameTest
         Assert.Equal("Green", Turn());
     }
 
+    [Fact]
+    public void OnlineFourPlayerFirstTurnIsMineWhenTwoOpponentsJoinedAndMyIdIsSmallest()
+    {
+        Online(4, "1 3:Bob:167 9:Cara:12");
+        Assert.Equal("Blue", Turn());
+    }
+
     [Theory]
     [InlineData("Blue-Green", "Blue", "3 7:Bob:1", "Blue")]
     [InlineData("Blue-Green", "Blue", "7 3:Bob:1", "Green")]

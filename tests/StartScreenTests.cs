@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartScreenTests : GameTest
@@ -100,6 +104,37 @@ public class StartScreenTests : GameTest
         Run(SignIn, "tap FB Login", "wait 1");
         string record = Assert.Single(GameServer.messages);
         Assert.Contains("\"name\":\"Alice\",\"email\":\"alice@example.com\",\"fbid\":\"1001\",\"dp\":\"facebook_dp\",\"country\":168", record);
+    }
+
+    [Fact]
+    public void SignInWithNoEmailStillSendsTheUserRecord()
+    {
+        FB.account = new Dictionary<string, object> { ["id"] = "1001", ["name"] = "Alice" };
+        Run("tap FB Login", "wait 1");
+        Assert.Contains("\"name\":\"Alice\",\"email\":\"\",", Assert.Single(GameServer.messages));
+    }
+
+    [Fact]
+    public void SignInBeforeTheLookupHasAnsweredWaitsForTheCountry()
+    {
+        Run(SignIn);
+        PlayerPrefs.SetInt("CountryDetermined", 0);
+        SceneManager.LoadScene("Start");
+        Assert.True(Task.Run(() => Find("Canvas/Profile Panel/FB Login").GetComponent<Button>().onClick.Invoke()).Wait(5000));
+        Run("wait 1");
+        Assert.Equal("Pakistan", SpriteOf("Canvas/Profile Panel/Flag").name);
+        Assert.Single(GameServer.messages);
+    }
+
+    [Fact]
+    public void SignInAnsweredOnAnotherScreenIsShownBackOnStart()
+    {
+        FBManager fb = GameObject.Find("FBManager").GetComponent<FBManager>();
+        Run(SignIn, "scene Start_Snake_Ladder");
+        Assert.True(Task.Run(fb.LoginWithFacebbok).Wait(5000));
+        Run("scene Start");
+        Assert.Equal("Alice", TextOf("Canvas/Profile Panel/Name"));
+        Assert.Equal(1, GarvovoPrefs.GetInt("IsLoggedIn"));
     }
 
     [Fact]
