@@ -57,7 +57,7 @@ public class LM_TurnManager : MonoBehaviour {
 			{
 				// The ratio is height over width. A value of 1.5 or less means a screen of 2:3 or
 				// wider, for example 1024x768 gives 0.75.
-				float aspectRatio = ((float)Screen.height / (float)Screen.width);
+				float aspectRatio = (float)Screen.height / Screen.width;
 				if(aspectRatio <= 1.5f)//to move the board down on wider screens (2:3 and wider)
 				{
 					Transform canvas = GameObject.Find("Canvas").transform;
