@@ -197,13 +197,11 @@ public class FBManager : MonoBehaviour {
                     File.Delete(filePath);
                 }
 
-                var ss = UnityEngine.ImageConversion.EncodeToJPG(result.Texture);
-                File.WriteAllBytes(filePath, ss);
+                File.WriteAllBytes(filePath, UnityEngine.ImageConversion.EncodeToJPG(result.Texture));
                 Debug.Log("dp saved to = " + filePath);
 
                 if (SceneManager.GetActiveScene().name == "Start") {
-                    StartMainCamera smc = Camera.main.gameObject.GetComponent<StartMainCamera>();
-                    smc.UpdateDP();
+                    Camera.main.gameObject.GetComponent<StartMainCamera>().UpdateDP();
                 }                
                 Debug.Log("got facebook dp.");
                 gotPicture = true;
